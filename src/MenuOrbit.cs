@@ -24,7 +24,7 @@ public class MenuOrbit : MonoBehaviour
     IEnumerator StartProcess()
     {
         //your page address
-        using (WWW www = new WWW("https://levels.example/getLevels.php"))
+        using (WWW www = new WWW(Variables.levelServer + "/getLevels.php"))
         {
             yield return www;
             if (!string.IsNullOrEmpty(www.error))

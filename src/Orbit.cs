@@ -36,7 +36,7 @@ public class Orbit : MonoBehaviour
     IEnumerator GetText()
     {
         //your page address
-        using (WWW www = new WWW("https://levels.example/downloadLevel.php?levelID=" + Variables.levelID))
+        using (WWW www = new WWW(Variables.levelServer + "/downloadLevel.php?levelID=" + Variables.levelID))
         {
             yield return www;
             if (!string.IsNullOrEmpty(www.error))

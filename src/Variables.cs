@@ -7,6 +7,8 @@ public class Variables : MonoBehaviour
     public static int levelID = 1;
     public static int attempts = 1;
     static bool created = false;
+    // The level server's address: the environment variable LEVEL_SERVER, else the game's own server.
+    public static string levelServer => System.Environment.GetEnvironmentVariable ("LEVEL_SERVER") ?? "https://levels.example";
 
 
     // Use this for initialization
