@@ -13,6 +13,11 @@ public class GameTests
     const string Level = "tutorial,60;30,1,0;60,2,0;90,1,0;150,2,0;200,1,0;300,2,0;400,1,0;500,2,0" +
         "|500,9,0.2,1.2,1.2;1000,7,0.5,0.5,0;1500,3,120,0,0;2000,6,1,1,1;3000,5,45,0,0;3500,8,1,0.5,0;4000,11,720,0,0;4500,10,2,0,0;5000,10,1,0,0";
 
+    static GameTests()
+    {
+        LevelServer.Start();
+    }
+
     public GameTests()
     {
         Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
@@ -37,6 +42,23 @@ public class GameTests
     static void Save(string file, string levelstring, int attempts)
     {
         File.WriteAllText(Path.Combine(Application.persistentDataPath, file), JsonUtility.ToJson(new levelData { levelstring = levelstring, attempts = attempts }));
+    }
+
+    static string Saved(string file)
+    {
+        return JsonUtility.FromJson<levelData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, file))).levelstring;
+    }
+
+    static string Served(string file)
+    {
+        return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "levels", file));
+    }
+
+    static void OpenOnline(string scene)
+    {
+        Environment.SetEnvironmentVariable("LEVEL_SERVER", LevelServer.address.TrimEnd('/'));
+        Scenes.Open(scene);
+        Frames(2);
     }
 
     static T Get<T>(string name)
@@ -99,6 +121,48 @@ public class GameTests
         Scenes.Open("MenuScene");
         Frames(2);
         Assert.Equal("Offline", Label);
+    }
+
+    [Fact]
+    public void MenuGetsTheListFromTheServerAndSavesIt()
+    {
+        OpenOnline("MenuScene");
+        Assert.Equal("Tutorial", Label);
+        Assert.Equal(Served("list.txt"), Saved("levelData.dat"));
+    }
+
+    [Fact]
+    public void ChoosingALevelOpensItOrFirstDownloadsItsSong()
+    {
+        OpenOnline("MenuScene");
+        Player.Click(GameObject.Find("MenuOrbit"));
+        Frames(1);
+        Assert.Equal("GameScene", Scenes.current);
+        Assert.Equal(1, Variables.levelID);
+
+        OpenOnline("MenuScene");
+        Player.Click(GameObject.Find("PreviousLevel"));
+        Frames(1);
+        Player.Click(GameObject.Find("MenuOrbit"));
+        Frames(2);
+        Assert.Equal("MenuScene", Scenes.current);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "download.ogg")));
+        Player.Click(GameObject.Find("MenuOrbit"));
+        Frames(3);
+        Assert.Equal("GameScene", Scenes.current);
+        Assert.Equal(3, Variables.levelID);
+        AudioSource music = Get<AudioSource>("BackgroundMusic");
+        Assert.Equal("download", music.clip.name);
+        Assert.True(music.isPlaying);
+    }
+
+    [Fact]
+    public void LevelComesFromTheServerAndIsSaved()
+    {
+        Variables.levelID = 2;
+        OpenOnline("GameScene");
+        Assert.Equal(90, Orbit.anglePerSecond);
+        Assert.Equal(Served("2.txt"), Saved("2.dat"));
     }
 
     [Fact]
