@@ -49,7 +49,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public string tag = "Untagged";
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
