@@ -88,6 +88,12 @@ public class GameTests
         return GameObject.Find(parent).transform.Cast<Transform>().Select(t => t.localEulerAngles.z).ToArray();
     }
 
+    static void Click(string name, int frames)
+    {
+        Player.Click(GameObject.Find(name));
+        Frames(frames);
+    }
+
     static void Key(KeyCode key)
     {
         Input.Press(key, 1);
@@ -135,20 +141,16 @@ public class GameTests
     public void ChoosingALevelOpensItOrFirstDownloadsItsSong()
     {
         OpenOnline("MenuScene");
-        Player.Click(GameObject.Find("MenuOrbit"));
-        Frames(1);
+        Click("MenuOrbit", 1);
         Assert.Equal("GameScene", Scenes.current);
         Assert.Equal(1, Variables.levelID);
 
         OpenOnline("MenuScene");
-        Player.Click(GameObject.Find("PreviousLevel"));
-        Frames(1);
-        Player.Click(GameObject.Find("MenuOrbit"));
-        Frames(2);
+        Click("PreviousLevel", 1);
+        Click("MenuOrbit", 2);
         Assert.Equal("MenuScene", Scenes.current);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "download.ogg")));
-        Player.Click(GameObject.Find("MenuOrbit"));
-        Frames(3);
+        Click("MenuOrbit", 3);
         Assert.Equal("GameScene", Scenes.current);
         Assert.Equal(3, Variables.levelID);
         AudioSource music = Get<AudioSource>("BackgroundMusic");
@@ -169,14 +171,11 @@ public class GameTests
     public void NextAndPreviousStepThroughTheListWrappingAtBothEnds()
     {
         OpenMenu();
-        Player.Click(GameObject.Find("PreviousLevel"));
-        Frames(2);
+        Click("PreviousLevel", 2);
         Assert.Equal("Third", Label);
-        Player.Click(GameObject.Find("NextLevel"));
-        Frames(2);
+        Click("NextLevel", 2);
         Assert.Equal("Tutorial", Label);
-        Player.Click(GameObject.Find("NextLevel"));
-        Frames(2);
+        Click("NextLevel", 2);
         Assert.Equal("Second", Label);
     }
 
@@ -220,8 +219,7 @@ public class GameTests
         Assert.Equal(0, Orbit.ballPosition);
         Key(KeyCode.UpArrow);
         Assert.Equal(1, Orbit.ballPosition);
-        Player.Click(GameObject.Find("Orbit"));
-        Frames(1);
+        Click("Orbit", 1);
         Assert.Equal(0, Orbit.ballPosition);
         Assert.False(Get<Renderer>("BallOut").enabled);
 
@@ -343,12 +341,10 @@ public class GameTests
         Key(KeyCode.Space);
         Assert.False(song.isPlaying);
 
-        Player.Click(GameObject.Find("PlayStopButton"));
-        Frames(1);
+        Click("PlayStopButton", 1);
         Assert.True(song.isPlaying);
         Assert.Equal("stop", Get<SpriteRenderer>("PlayStopButton").sprite.name);
-        Player.Click(GameObject.Find("PlayStopButton"));
-        Frames(1);
+        Click("PlayStopButton", 1);
         Assert.False(song.isPlaying);
         Assert.Equal("play", Get<SpriteRenderer>("PlayStopButton").sprite.name);
     }
