@@ -34,15 +34,15 @@ public static class Scenes
             case "GameScene":
                 Camera().AddComponent<GameCamera>();
                 Transform group = new GameObject("Group").AddComponent<Group>().transform;
-                Orbit orbit = Make("Orbit", group, "orbitWhite").AddComponent<Orbit>();
+                Orbit orbit = Make("Orbit", group, "orbitBlack").AddComponent<Orbit>();
                 orbit.spriteWhite = Blank("orbitWhite");
                 orbit.spriteBlack = Blank("orbitBlack");
                 Make("RingIn", group, "ringIn").AddComponent<RingIn>();
                 Make("RingOut", group, "ringOut").AddComponent<RingOut>();
-                BallIn ballIn = Make("BallIn", group, "ballWhite").AddComponent<BallIn>();
+                BallIn ballIn = Make("BallIn", group, "ballBlack").AddComponent<BallIn>();
                 ballIn.spriteWhite = Blank("ballWhite");
                 ballIn.spriteBlack = Blank("ballBlack");
-                BallOut ballOut = Make("BallOut", group, "ballWhite").AddComponent<BallOut>();
+                BallOut ballOut = Make("BallOut", group, "ballBlack").AddComponent<BallOut>();
                 ballOut.spriteWhite = Blank("ballWhite");
                 ballOut.spriteBlack = Blank("ballBlack");
                 Make("parentin", group, null);
