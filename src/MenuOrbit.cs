@@ -86,7 +86,10 @@ public class MenuOrbit : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        display.text = levels[currentlevel - 1].Split(',')[1];
+        if (levels != null)
+        {
+            display.text = levels[currentlevel - 1].Split(',')[1];
+        }
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             Application.Quit();

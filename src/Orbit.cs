@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -47,6 +48,11 @@ public class Orbit : MonoBehaviour
                     this.levelData = data.levelstring;
                     Variables.attempts = data.attempts;
                 }
+                else
+                {
+                    SceneManager.LoadScene("MenuScene", LoadSceneMode.Single);
+                    yield break;
+                }
             } else {
                 this.levelData = www.text;
                 levelData data = new levelData();
@@ -63,7 +69,7 @@ public class Orbit : MonoBehaviour
             string[] audioPositions = audioPositionString.Split(';');
             ballPosition = 1;
             currentPosition = 0;
-            anglePerSecond = float.Parse(levelInfo[1]);
+            anglePerSecond = float.Parse(levelInfo[1], CultureInfo.InvariantCulture);
             originalAnglePerSecond = anglePerSecond;
             backgroundMusic = levelInfo[0];
             backgroundMusicScript.setMusic(backgroundMusic);
@@ -73,9 +79,9 @@ public class Orbit : MonoBehaviour
                 string[] info = audioPositions[i].Split(',');
                 audioPositionArray.Add(Convert.ToInt32(info[0]));
                 audioPositionIDArray.Add(Convert.ToInt32(info[1]));
-                audioPositionProperty1Array.Add(float.Parse(info[2]));
-                audioPositionProperty2Array.Add(float.Parse(info[3]));
-                audioPositionProperty3Array.Add(float.Parse(info[4]));
+                audioPositionProperty1Array.Add(float.Parse(info[2], CultureInfo.InvariantCulture));
+                audioPositionProperty2Array.Add(float.Parse(info[3], CultureInfo.InvariantCulture));
+                audioPositionProperty3Array.Add(float.Parse(info[4], CultureInfo.InvariantCulture));
             }
             audioPositionArray.Add(Int32.MaxValue);
             audioPositionIDArray.Add(0);
@@ -125,6 +131,7 @@ public class Orbit : MonoBehaviour
 
         anglePerSecond = 0;
         currentPosition = 0;
+        maxPos = 0;
         sr = GetComponent<SpriteRenderer>();
         StartCoroutine(GetText());
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,7 +11,7 @@ using Xunit;
 public class GameTests
 {
     const string List = "1,Tutorial,0;2,Second,0;3,Third,0";
-    const string Level = "tutorial,60;30,1,0;60,2,0;90,1,0;150,2,0;200,1,0;300,2,0;400,1,0;500,2,0" +
+    const string Level = "tutorial,60;30,1,0;60,2,0;90,1,0;150,2,0;200,1,0;300,2,0;400,1,0;500,2,0;800,1,0" +
         "|500,9,0.2,1.2,1.2;1000,7,0.5,0.5,0;1500,3,120,0,0;2000,6,1,1,1;3000,5,45,0,0;3500,8,1,0.5,0;4000,11,720,0,0;4500,10,2,0,0;5000,10,1,0,0";
 
     static GameTests()
@@ -25,6 +26,8 @@ public class GameTests
         Environment.SetEnvironmentVariable("LEVEL_SERVER", "http://127.0.0.1:1");
         Player.quit = false;
         MenuOrbit.currentlevel = 1;
+        MenuOrbit.levels = null;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Variables.levelID = 1;
         Editor.offset = 0;
         Editor.zoom = 1;
@@ -182,6 +185,12 @@ public class GameTests
     [Fact]
     public void EscapeInTheMenuQuits()
     {
+        Scenes.Open("MenuScene");
+        Frames(2);
+        Key(KeyCode.Escape);
+        Assert.True(Player.quit);
+
+        Player.quit = false;
         OpenMenu();
         Key(KeyCode.Escape);
         Assert.True(Player.quit);
@@ -190,15 +199,24 @@ public class GameTests
     [Fact]
     public void LevelLoadsFromItsSavedFileWithAttemptsAndPlaysTheShippedSong()
     {
+        Scenes.Open("GameScene");
+        Frames(2);
+        Assert.Equal("MenuScene", Scenes.current);
+
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         OpenGame();
         Assert.Equal(60, Orbit.anglePerSecond);
         Assert.Equal(4, Variables.attempts);
         Assert.Equal(new[] { 1, 2, 1, 2 }, new[] { 30, 60, 90, 150 }.Select(p => Orbit.blockidArray[p]));
         Assert.Equal(new[] { 500, 1000, 1500, 2000, 3000, 3500, 4000, 4500, 5000, int.MaxValue }, Orbit.audioPositionArray);
         Assert.Equal(new[] { 9, 7, 3, 6, 5, 8, 11, 10, 10, 0 }, Orbit.audioPositionIDArray);
+        Assert.Equal(0.2f, Orbit.audioPositionProperty1Array[0]);
         AudioSource music = Get<AudioSource>("BackgroundMusic");
         Assert.Equal("tutorial", music.clip.name);
         Assert.True(music.isPlaying);
+
+        OpenGame();
+        Assert.Equal(800 + 121, Orbit.blockidArray.Count);
     }
 
     [Fact]
