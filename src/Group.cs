@@ -18,6 +18,7 @@ public class Group : MonoBehaviour
         ballOutScript = (BallOut)FindObjectOfType(typeof(BallOut));
         ongoingScale = false;
         eyeIndex = 0;
+        backgroundColor = Color.white;
     }
 
     // Update is called once per frame
@@ -165,5 +166,6 @@ public class Group : MonoBehaviour
         setRotation(0);
         setPosition(0, 0);
         setScale(1, 1);
+        setInverseMode(1);
     }
 }

@@ -263,7 +263,7 @@ public class GameTests
     public void CrashOnTheShowingBallResetsTheRun()
     {
         Transform group = OpenGame();
-        Frames(220);
+        Frames(280);
         Key(KeyCode.LeftArrow);
         int attempts = Variables.attempts;
         Player.Contact(Scenes.LiveSpike(), GameObject.Find("BallOut"));
@@ -282,6 +282,8 @@ public class GameTests
         Assert.Equal(new Vector3(1, 1, 0), group.localScale);
         Assert.True(Get<AudioSource>("BackgroundMusic").time < 0.1f);
         Assert.Equal(0, Group.eyeIndex);
+        Assert.Equal(Color.white, Get<Camera>("Main Camera").backgroundColor);
+        Assert.Equal(new[] { "orbitBlack", "ballBlack", "ballBlack" }, new[] { "Orbit", "BallIn", "BallOut" }.Select(n => Get<SpriteRenderer>(n).sprite.name));
     }
 
     [Fact]
@@ -316,8 +318,11 @@ public class GameTests
     public void EscapeInTheGameReturnsToTheMenu()
     {
         OpenGame();
+        Frames(280);
         Key(KeyCode.Escape);
         Assert.Equal("MenuScene", Scenes.current);
+        OpenGame();
+        Assert.Equal(Color.white, Get<Camera>("Main Camera").backgroundColor);
     }
 
     static int[] Notches()
