@@ -91,6 +91,11 @@ public class GameTests
         return GameObject.Find(parent).transform.Cast<Transform>().Select(t => t.localEulerAngles.z).ToArray();
     }
 
+    static string[] Sprites()
+    {
+        return new[] { "Orbit", "BallIn", "BallOut" }.Select(n => Get<SpriteRenderer>(n).sprite.name).ToArray();
+    }
+
     static void Click(string name, int frames)
     {
         Player.Click(GameObject.Find(name));
@@ -283,7 +288,7 @@ public class GameTests
         Assert.True(Get<AudioSource>("BackgroundMusic").time < 0.1f);
         Assert.Equal(0, Group.eyeIndex);
         Assert.Equal(Color.white, Get<Camera>("Main Camera").backgroundColor);
-        Assert.Equal(new[] { "orbitBlack", "ballBlack", "ballBlack" }, new[] { "Orbit", "BallIn", "BallOut" }.Select(n => Get<SpriteRenderer>(n).sprite.name));
+        Assert.Equal(new[] { "orbitBlack", "ballBlack", "ballBlack" }, Sprites());
     }
 
     [Fact]
@@ -311,7 +316,7 @@ public class GameTests
         Assert.Equal("orbitWhite", Get<SpriteRenderer>("Orbit").sprite.name);
         Frames(30);
         Assert.Equal(Color.white, Get<Camera>("Main Camera").backgroundColor);
-        Assert.Equal(new[] { "orbitBlack", "ballBlack", "ballBlack" }, new[] { "Orbit", "BallIn", "BallOut" }.Select(n => Get<SpriteRenderer>(n).sprite.name));
+        Assert.Equal(new[] { "orbitBlack", "ballBlack", "ballBlack" }, Sprites());
     }
 
     [Fact]
