@@ -31,7 +31,7 @@ public class BallOut : MonoBehaviour
             Orbit.ballPosition = 1;
             Orbit.anglePerSecond = Orbit.originalAnglePerSecond;
             Orbit.currentPosition = 0;
-            Group.eyeIndex = 0;
+            Group.audioPositionIndex = 0;
             Group.ongoingScale = false;
             Group.backgroundColor = Color.white;
             groupScript.resetEverything();

@@ -6,7 +6,7 @@ public class Group : MonoBehaviour
     float scaleOriginalX, scaleOriginalY, scaleFinalX, scaleFinalY, scaleTransitionTime;
     public static Color backgroundColor = Color.white;
     public static bool ongoingScale;
-    public static int eyeIndex;
+    public static int audioPositionIndex;
     Orbit orbitScript;
     BallIn ballInScript;
     BallOut ballOutScript;
@@ -17,7 +17,7 @@ public class Group : MonoBehaviour
         ballInScript = (BallIn)FindObjectOfType(typeof(BallIn));
         ballOutScript = (BallOut)FindObjectOfType(typeof(BallOut));
         ongoingScale = false;
-        eyeIndex = 0;
+        audioPositionIndex = 0;
         backgroundColor = Color.white;
     }
 
@@ -26,42 +26,42 @@ public class Group : MonoBehaviour
     {
         for (int i = 0; i < 5; i++)
         {
-            if (BackgroundMusic.audioTime >= Orbit.audioPositionArray[eyeIndex])
+            if (BackgroundMusic.audioTime >= Orbit.audioPositionArray[audioPositionIndex])
             {
-                int id = Orbit.audioPositionIDArray[eyeIndex];
+                int id = Orbit.audioPositionIDArray[audioPositionIndex];
                 if (id == 9)
                 {
-                    Beat(Orbit.audioPositionProperty1Array[eyeIndex], Orbit.audioPositionProperty2Array[eyeIndex], Orbit.audioPositionProperty3Array[eyeIndex]);
+                    Beat(Orbit.audioPositionProperty1Array[audioPositionIndex], Orbit.audioPositionProperty2Array[audioPositionIndex], Orbit.audioPositionProperty3Array[audioPositionIndex]);
                 }
                 else if (id == 7)
                 {
-                    setScale(Orbit.audioPositionProperty1Array[eyeIndex], Orbit.audioPositionProperty2Array[eyeIndex]);
+                    setScale(Orbit.audioPositionProperty1Array[audioPositionIndex], Orbit.audioPositionProperty2Array[audioPositionIndex]);
                 }
                 else if (id == 3)
                 {
-                    setSpeed(Orbit.audioPositionProperty1Array[eyeIndex]);
+                    setSpeed(Orbit.audioPositionProperty1Array[audioPositionIndex]);
                 }
                 else if (id == 6)
                 {
-                    Scale(Orbit.audioPositionProperty1Array[eyeIndex], Orbit.audioPositionProperty2Array[eyeIndex], Orbit.audioPositionProperty3Array[eyeIndex]);
+                    Scale(Orbit.audioPositionProperty1Array[audioPositionIndex], Orbit.audioPositionProperty2Array[audioPositionIndex], Orbit.audioPositionProperty3Array[audioPositionIndex]);
                 }
                 else if (id == 5)
                 {
-                    setRotation(Orbit.audioPositionProperty1Array[eyeIndex]);
+                    setRotation(Orbit.audioPositionProperty1Array[audioPositionIndex]);
                 }
                 else if (id == 8)
                 {
-                    setPosition(Orbit.audioPositionProperty1Array[eyeIndex], Orbit.audioPositionProperty2Array[eyeIndex]);
+                    setPosition(Orbit.audioPositionProperty1Array[audioPositionIndex], Orbit.audioPositionProperty2Array[audioPositionIndex]);
                 }
                 else if (id == 11)
                 {
-                    setCurrentPosition(Orbit.audioPositionProperty1Array[eyeIndex]);
+                    setCurrentPosition(Orbit.audioPositionProperty1Array[audioPositionIndex]);
                 }
                 else if (id == 10)
                 {
-                    setInverseMode(Orbit.audioPositionProperty1Array[eyeIndex]);
+                    setInverseMode(Orbit.audioPositionProperty1Array[audioPositionIndex]);
                 }
-                eyeIndex++;
+                audioPositionIndex++;
             }
         }
         if (ongoingScale)

@@ -286,7 +286,7 @@ public class GameTests
         Assert.Equal(new Vector3(0, 0, 0), group.localPosition);
         Assert.Equal(new Vector3(1, 1, 0), group.localScale);
         Assert.True(Get<AudioSource>("BackgroundMusic").time < 0.1f);
-        Assert.Equal(0, Group.eyeIndex);
+        Assert.Equal(0, Group.audioPositionIndex);
         Assert.Equal(Color.white, Get<Camera>("Main Camera").backgroundColor);
         Assert.Equal(new[] { "orbitBlack", "ballBlack", "ballBlack" }, Sprites());
     }
